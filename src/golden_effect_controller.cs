@@ -142,7 +142,7 @@ public class golden_effect_controller : MonoBehaviour {
 		if(GameObject.FindGameObjectWithTag("gun") != null){
 			GameObject.FindGameObjectWithTag("gun").SendMessage("make_bullet_effect");
 			
-			if(GameObject.FindGameObjectWithTag("env") != null)
+			if(GameObject.FindGameObjectWithTag("env") != null && final_gb != null)
 			if(GameObject.FindGameObjectWithTag("env").
 			GetComponent<array_start_pos>().is_humanoid_model_level == true)
 			final_gb.SendMessageUpwards("destroy_anim_start",SendMessageOptions.DontRequireReceiver);

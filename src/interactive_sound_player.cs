@@ -105,9 +105,9 @@ public class interactive_sound_player : MonoBehaviour {
 		{
 			is_queued = true;
 			queued_clip = sound_name;
-			// Waits the full length of the last generic clip, not its remaining time.
+			// Waits the full length of the last generic clip (none yet: no wait), not its remaining time.
 			// WaitForSeconds uses scaled time, so at timeScale 0.5 the wait doubles.
-			StartCoroutine(play_queued(current_clip.length));
+			StartCoroutine(play_queued(current_clip != null ? current_clip.length : 0.0f));
 		}
 		else
 		{

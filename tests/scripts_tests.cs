@@ -50,6 +50,15 @@ public class voice_tests {
 	}
 
 	[Fact]
+	public void generic_cue_after_a_direct_cue_is_not_lost() {
+		interactive_sound_player voice = build_voice();
+		voice.play_golden_shot();
+		voice.play_head_shot();
+		Engine.Step(0f);
+		Assert.Equal(new[] { "golden_bullet", "head_shot" }, played(voice));
+	}
+
+	[Fact]
 	public void golden_shot_cue_is_dropped_while_something_plays() {
 		interactive_sound_player voice = build_voice();
 		voice.play_head_shot();
