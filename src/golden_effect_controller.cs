@@ -84,8 +84,7 @@ public class golden_effect_controller : MonoBehaviour {
 				once = true;
 				
 				cam_object.transform.parent = null;
-				Animation temp_anim = cam_object.GetComponent<Animation>();
-				temp_anim.Stop();
+				cam_object.GetComponent<Animation>().Stop();
 				// speed_lerper keeps its value, so only the rest of the path runs at the faster
 				// rate.
 				time_of_lerper = increase_speed;
@@ -144,7 +143,7 @@ public class golden_effect_controller : MonoBehaviour {
 			
 			if(GameObject.FindGameObjectWithTag("env") != null && final_gb != null)
 			if(GameObject.FindGameObjectWithTag("env").
-			GetComponent<array_start_pos>().is_humanoid_model_level == true)
+			GetComponent<array_start_pos>().is_humanoid_model_level)
 			final_gb.SendMessageUpwards("destroy_anim_start",SendMessageOptions.DontRequireReceiver);
 		}
 	}
@@ -170,8 +169,7 @@ public class golden_effect_controller : MonoBehaviour {
 	
 	public void stop_cam_nullparent(){
 		cam_object.transform.parent = null;
-		Animation temp_anim = cam_object.GetComponent<Animation>();
-		temp_anim.Stop();
-		cam_object.SendMessage("start_backing",transform.gameObject);
+		cam_object.GetComponent<Animation>().Stop();
+		cam_object.SendMessage("start_backing",gameObject);
 	}
 }
