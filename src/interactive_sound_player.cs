@@ -33,7 +33,7 @@ public class interactive_sound_player : MonoBehaviour {
 	
 	void Awake() {
 		// The tag is set in Awake so a shot's Start can find this player by tag.
-		this.gameObject.tag = ("interactive_sound");   
+		gameObject.tag = "interactive_sound";   
 	}
 	
 	void Start () {
@@ -65,8 +65,7 @@ public class interactive_sound_player : MonoBehaviour {
 	public void play_mission_accomplished(){
 		if(GameManager1.isSoundMute) return;
 		// Random.Range with ints excludes the upper bound. The array needs at least one clip.
-		int temp_random = Random.Range(0,mission_accom.Length);
-		audio_player.PlayOneShot(mission_accom[temp_random],generic_vol);
+		audio_player.PlayOneShot(mission_accom[Random.Range(0,mission_accom.Length)],generic_vol);
 	}
 	
 	public void play_open_fire(){		
@@ -92,8 +91,7 @@ public class interactive_sound_player : MonoBehaviour {
 	
 	public void play_generic_mission_fail(){
 		if(GameManager1.isSoundMute) return;
-		int temp_random = Random.Range(0,generic_mission_fail.Length);
-		audio_player.PlayOneShot(generic_mission_fail[temp_random],generic_vol);
+		audio_player.PlayOneShot(generic_mission_fail[Random.Range(0,generic_mission_fail.Length)],generic_vol);
 	}
 	
 	public void generic_player(AudioClip sound_name)
@@ -152,8 +150,7 @@ public class interactive_sound_player : MonoBehaviour {
 	
 	public void play_kill_them_all(){
 		if(GameManager1.isSoundMute) return;
-		int temp_random = Random.Range(0,kill_them_all.Length);
-		audio_player.PlayOneShot(kill_them_all[temp_random],generic_vol);
+		audio_player.PlayOneShot(kill_them_all[Random.Range(0,kill_them_all.Length)],generic_vol);
 	}
 	
 	public void play_shoot_for_head(){
