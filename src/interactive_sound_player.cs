@@ -94,7 +94,7 @@ public class interactive_sound_player : MonoBehaviour {
 		audio_player.PlayOneShot(generic_mission_fail[Random.Range(0,generic_mission_fail.Length)],generic_vol);
 	}
 	
-	public void generic_player(AudioClip sound_name)
+	public void generic_player(AudioClip sound_clip)
 	{
 		if(GameManager1.isSoundMute) return;
 		// The queue holds one clip. If a clip is already waiting, the new one plays at once over
@@ -102,15 +102,15 @@ public class interactive_sound_player : MonoBehaviour {
 		if(audio_player.isPlaying && !is_queued)
 		{
 			is_queued = true;
-			queued_clip = sound_name;
+			queued_clip = sound_clip;
 			// Waits the full length of the last generic clip (none yet: no wait), not its remaining time.
 			// WaitForSeconds uses scaled time, so at timeScale 0.5 the wait doubles.
 			StartCoroutine(play_queued(current_clip != null ? current_clip.length : 0.0f));
 		}
 		else
 		{
-			current_clip = sound_name;
-			audio_player.PlayOneShot(sound_name,generic_vol);
+			current_clip = sound_clip;
+			audio_player.PlayOneShot(sound_clip,generic_vol);
 		}
 	}
 	
